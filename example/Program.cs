@@ -6,7 +6,8 @@ namespace FirmwarePackage.Example
     {
         public static int Main(string[] args)
         {
-            if (args.Length == 0 || args.Length == 2 || args.Skip(3).Any(a => a.Split(':', 3).Length < 3))
+            var files = args.Skip(3).Select(a => a.Split(':', 3)).ToList();
+            if (args.Length == 0 || args.Length == 2 || files.Any(f => f.Length < 3))
             {
                 Console.Error.WriteLine("usage: example PACKAGE [TARGET VERSION TYPE:VERSION:FILE ...]");
                 return 2;
@@ -15,7 +16,7 @@ namespace FirmwarePackage.Example
             {
                 if (args.Length > 2)
                 {
-                    Write(args[0], PackageTargetExtensions.FromString(args[1]), args[2], args.Skip(3).Select(a => a.Split(':', 3)).ToList());
+                    Write(args[0], PackageTargetExtensions.FromString(args[1]), args[2], files);
                 }
                 List(args[0]);
                 return 0;
