@@ -24,9 +24,16 @@ namespace FirmwarePackage
                 this.zipArchive = new ZipArchive(pkgFileStream, ZipArchiveMode.Read);
                 this.Manifest = new Manifest(GetStream("manifest.xml"));
             }
-            catch (InvalidDataException)
+            catch (Exception e)
             {
-                throw new PackageParseException("Invalid zip archive");
+                // The caller gets no reader to dispose, so release the archive and stream here.
+                this.zipArchive?.Dispose();
+                this.pkgFileStream.Dispose();
+                if (e is InvalidDataException)
+                {
+                    throw new PackageParseException("Invalid zip archive");
+                }
+                throw;
             }
         }
 

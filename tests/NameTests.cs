@@ -1,4 +1,5 @@
 using FirmwarePackage.ManifestModel;
+using System.Globalization;
 
 namespace FirmwarePackage.Tests
 {
@@ -20,6 +21,16 @@ namespace FirmwarePackage.Tests
         {
             Assert.All(Enum.GetValues<PackageTarget>(), t => Assert.Equal(t, PackageTargetExtensions.FromString(t.ToXmlRepr())));
             Assert.Equal(PackageTarget.BabysharkP16380, PackageTargetExtensions.FromString("P16380"));
+            var culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("tr-TR");
+                Assert.Equal(PackageTarget.DmiAvb, PackageTargetExtensions.FromString("DMIAVB"));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
             Assert.Throws<PackageParseException>(() => PackageTargetExtensions.FromString("dmi"));
             Assert.Throws<ArgumentException>(() => ((PackageTarget)7).ToXmlRepr());
         }

@@ -84,11 +84,15 @@ namespace FirmwarePackage.Tests
         [Fact]
         public void ReaderRejectsBadPackages()
         {
-            var error = Assert.Throws<PackageParseException>(() => new FirmwarePackageReader(Bytes("not a zip")));
+            var notZip = Bytes("not a zip");
+            var error = Assert.Throws<PackageParseException>(() => new FirmwarePackageReader(notZip));
             Assert.Equal("Invalid zip archive", error.Message);
+            Assert.False(notZip.CanRead);
 
-            error = Assert.Throws<PackageParseException>(() => new FirmwarePackageReader(Zip(("a", "x"))));
+            var noManifest = Zip(("a", "x"));
+            error = Assert.Throws<PackageParseException>(() => new FirmwarePackageReader(noManifest));
             Assert.Equal("manifest.xml not found in package", error.Message);
+            Assert.False(noManifest.CanRead);
         }
 
         [Fact]

@@ -12,14 +12,12 @@ namespace FirmwarePackage.ManifestModel
         const string BABYSHARK_P16380_XML = "p16380";
 
         /// <summary>
-        /// Matches after ToLower, so target strings are case-insensitive; lowercase constants are
+        /// Matches after ToLowerInvariant, so target strings are case-insensitive; lowercase constants are
         /// required for this to work.
         /// </summary>
         public static PackageTarget FromString(string targetStr)
         {
-            // ToLower uses the current culture, so the casing rules depend on the machine's
-            // locale.
-            switch (targetStr.ToLower())
+            switch (targetStr.ToLowerInvariant())
             {
                 case DMI_AVB_XML:
                     return PackageTarget.DmiAvb;
