@@ -18,27 +18,27 @@ namespace FirmwarePackage.ManifestModel
         {
             // A missing element throws, but an empty element passes as an empty string and reaches
             // FromString or the property as is.
-            var typeRoot = fileRoot.Element("Type")?.Value;
-            if (typeRoot == null)
+            var typeStr = fileRoot.Element("Type")?.Value;
+            if (typeStr == null)
             {
                 throw new PackageParseException("No Type element found");
             }
             // Type strings are matched case-sensitively, unlike target strings.
-            Type = FileTypeExtensions.FromString(typeRoot);
+            Type = FileTypeExtensions.FromString(typeStr);
 
-            var versionRoot = fileRoot.Element("Version")?.Value;
-            if (versionRoot == null)
+            var versionStr = fileRoot.Element("Version")?.Value;
+            if (versionStr == null)
             {
                 throw new PackageParseException("No Version element found");
             }
-            Version = versionRoot;
+            Version = versionStr;
 
-            var filenameRoot = fileRoot.Element("Name")?.Value;
-            if (filenameRoot == null)
+            var filenameStr = fileRoot.Element("Name")?.Value;
+            if (filenameStr == null)
             {
                 throw new PackageParseException("No Name element found");
             }
-            Filename = filenameRoot;
+            Filename = filenameStr;
         }
 
         public bool Equals(FileManifest? other)

@@ -15,13 +15,13 @@ namespace FirmwarePackage.ManifestModel
 
         public Manifest(XElement manifestRoot)
         {
-            var manifestVersionRoot = manifestRoot.Element("ManifestVersion")?.Value;
-            if (manifestVersionRoot == null)
+            var manifestVersionStr = manifestRoot.Element("ManifestVersion")?.Value;
+            if (manifestVersionStr == null)
             {
                 throw new PackageParseException("No ManifestVersion Found");
             }
             // int.TryParse accepts surrounding whitespace and a sign, so " 1" and "+1" both pass.
-            if (!int.TryParse(manifestVersionRoot, out var manifestVersion))
+            if (!int.TryParse(manifestVersionStr, out var manifestVersion))
             {
                 throw new PackageParseException("Manifest version must be integer");
             }
@@ -32,19 +32,19 @@ namespace FirmwarePackage.ManifestModel
 
             // The target string is lowercased before matching, so "DmiAvb" is accepted but always
             // written back as "dmiavb".
-            var targetRoot = manifestRoot.Element("Target")?.Value;
-            if (targetRoot == null)
+            var targetStr = manifestRoot.Element("Target")?.Value;
+            if (targetStr == null)
             {
                 throw new PackageParseException("No Target element found");
             }
-            Target = PackageTargetExtensions.FromString(targetRoot);
+            Target = PackageTargetExtensions.FromString(targetStr);
 
-            var versionRoot = manifestRoot.Element("Version")?.Value;
-            if (versionRoot == null)
+            var versionStr = manifestRoot.Element("Version")?.Value;
+            if (versionStr == null)
             {
                 throw new PackageParseException("No Version element found");
             }
-            Version = versionRoot;
+            Version = versionStr;
 
             // Zero File elements give an empty list rather than an error; one bad File element
             // fails the whole manifest.
